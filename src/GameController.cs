@@ -492,6 +492,7 @@ public class GameController : MonoBehaviour
         poleCount--;
         polesPlaced = true;
         Interface.instance.PoleBarOff(poleCount);
+        placedPoles.Add(PoolForPoles.instance.GetPole(player.transform.position));
     }
 
     public void TakePole()
@@ -599,6 +600,8 @@ public class GameController : MonoBehaviour
         Destroy(player);
         Destroy(deer);
         Destroy(carriage);
+        // The journey starts: Update runs it while gameInProgress.
+        gameInProgress = !pause;
     }
 
     private void Win()
