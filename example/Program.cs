@@ -20,24 +20,26 @@ Intro intro = mode == "intro" ? SceneBuilder.Intro(args.Contains("--tutorial-don
 GameController game = mode == "game" ? SceneBuilder.Game() : null;
 string usage = intro != null ? "commands: wait S, skip"
     : "commands: wait S, tap, walk deer|carriage, pole, take, tracker, pause, resume, menu, yes, no, restart, reward, rotate portrait|landscape";
-var buttons = new Dictionary<string, Action>();
+// Each button with the panel it sits on: as in Unity, a button can be pressed only while it shows.
+var buttons = new Dictionary<string, (Action press, GameObject on)>();
 if (intro != null)
 {
-    buttons["skip"] = intro.StartGame;
+    buttons["skip"] = (intro.StartGame, intro.skipButton);
 }
 else
 {
-    buttons["tap"] = game.StartDay;
-    buttons["pole"] = game.PlacePole;
-    buttons["take"] = game.TakePole;
-    buttons["tracker"] = game.CreateTracker;
-    buttons["pause"] = game.Pause;
-    buttons["resume"] = game.UnPause;
-    buttons["menu"] = game.MainMenu;
-    buttons["yes"] = game.YesMenu;
-    buttons["no"] = game.NoMenu;
-    buttons["restart"] = game.WhiteRestart;
-    buttons["reward"] = () => game.reward = true;
+    Interface ui = Interface.instance;
+    buttons["tap"] = (game.StartDay, null);
+    buttons["pole"] = (game.PlacePole, null);
+    buttons["take"] = (game.TakePole, null);
+    buttons["tracker"] = (game.CreateTracker, null);
+    buttons["pause"] = (game.Pause, ui.pauseButtonPortrait);
+    buttons["resume"] = (game.UnPause, ui.unPauseButtonPortrait);
+    buttons["menu"] = (game.MainMenu, ui.pauseMenuPortrait);
+    buttons["yes"] = (game.YesMenu, ui.surePortrait);
+    buttons["no"] = (game.NoMenu, ui.surePortrait);
+    buttons["restart"] = (game.WhiteRestart, ui.restartPortrait);
+    buttons["reward"] = (() => game.reward = true, ui.restartPortrait);
 }
 int events = 0;
 int achievements = 0;
@@ -59,9 +61,13 @@ while ((line = Console.ReadLine()) != null)
                 Engine.Frame(FrameLength);
             }
         }
+        else if (words.Length == 1 && buttons.ContainsKey(command) && buttons[command].on?.activeSelf == false)
+        {
+            Console.WriteLine("the " + command + " button isn't showing");
+        }
         else if (words.Length == 1 && buttons.ContainsKey(command))
         {
-            buttons[command]();
+            buttons[command].press();
             Engine.Frame(FrameLength);
         }
         else if (game != null && (command == "walk deer" || command == "walk carriage"))
