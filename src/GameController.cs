@@ -78,6 +78,7 @@ public class GameController : MonoBehaviour
     private bool restart;
     [HideInInspector]
     public bool pause;
+    private bool inProgressBeforePause;
 
     private GameObject player;
     [HideInInspector]
@@ -600,8 +601,9 @@ public class GameController : MonoBehaviour
         Destroy(player);
         Destroy(deer);
         Destroy(carriage);
-        // The journey starts: Update runs it while gameInProgress.
+        // The journey starts: Update runs it while gameInProgress, after UnPause if paused.
         gameInProgress = !pause;
+        inProgressBeforePause = true;
     }
 
     private void Win()
@@ -720,6 +722,7 @@ public class GameController : MonoBehaviour
     {
         if (!pause && !gameOver)
         {
+            inProgressBeforePause = gameInProgress;
             gameInProgress = false;
             pause = true;
             Interface.instance.PauseMenu(true);
@@ -754,7 +757,7 @@ public class GameController : MonoBehaviour
 
     public void UnPause()
     {
-        gameInProgress = true;
+        gameInProgress = inProgressBeforePause;
         pause = false;
         Interface.instance.PauseMenu(false);
         ChangeAnimationState(true);

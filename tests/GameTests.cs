@@ -266,6 +266,10 @@ public class GameTests
     public void PauseFreezesClockAnimatorsAndParticlesUntilResumed()
     {
         GameController game = Play.Game();
+        game.Pause();
+        game.UnPause();
+        Play.Run(1);
+        Assert.Equal(1, Interface.instance.TimeBarGet());
         game.StartDay();
         Play.Run(1);
         game.Pause();
@@ -282,6 +286,12 @@ public class GameTests
         Assert.True(Interface.instance.TimeBarGet() < time);
         Assert.True(animator.enabled && !particles.isPaused);
         Assert.False(Interface.instance.pauseMenuPortrait.activeSelf);
+        game.AllTogether();
+        game.Pause();
+        Play.Run(1);
+        game.UnPause();
+        Play.Run(1);
+        Assert.True(Interface.instance.DistanceBarGet() < 1);
     }
 
     [Fact]
