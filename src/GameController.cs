@@ -72,7 +72,7 @@ public class GameController : MonoBehaviour
     public bool gameInProgress;
     [HideInInspector]
     public bool reward;
-    private bool reward2;
+    private bool rewardedRestart;
     [HideInInspector]
     public bool alone = true;
     private bool restart;
@@ -225,7 +225,7 @@ public class GameController : MonoBehaviour
         {
             // This is what happens, when you loose:
 
-            if (!reward2)
+            if (!rewardedRestart)
             {
                 //Analytics - the way to collect all data from the game  
                 Analytics.CustomEvent("gameOver", new Dictionary<string, object>
@@ -262,7 +262,7 @@ public class GameController : MonoBehaviour
             });
             }
 
-            reward2 = false;
+            rewardedRestart = false;
             gameOver = false;
             Interface.instance.RestartButton(false);
             // Gives back every pole placed, refilling the count up to 5. It must run before
@@ -704,12 +704,12 @@ public class GameController : MonoBehaviour
             }
         }
 
-        // reward is raised from outside. It is turned into reward2 so that Restart takes the
+        // reward is raised from outside. It is turned into rewardedRestart so that Restart takes the
         // "continue after ad" branch exactly once.
         if (reward)
         {
             reward = false;
-            reward2 = true;
+            rewardedRestart = true;
             Restart();
         }
     }
