@@ -461,8 +461,7 @@ public class GameController : MonoBehaviour
                 z = 0;
                 break;
         }
-        Vector3 vector = new Vector3(x, 0f, z);
-        return vector;
+        return new Vector3(x, 0f, z);
     }
 
     private void GeneratePlayer()
