@@ -227,7 +227,7 @@ public class Interface : MonoBehaviour
     public float UnitsPerPixel(Camera cam)
     {
         var origin = cam.ScreenToWorldPoint(Vector3.zero);
-        var diff = cam.ScreenToWorldPoint(new Vector3(Vector3.right.x, 0, Vector3.right.z)) - origin;
+        var diff = cam.ScreenToWorldPoint(Vector3.right) - origin;
         return diff.magnitude;
     }
 
